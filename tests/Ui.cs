@@ -29,10 +29,12 @@ namespace ServerConfigurator.Tests {
         // Registers the services that the main window's designer code names, as the start command
         // does, then opens the window.
         protected List<string> Open( string status, string browserStatus = "Stopped", string browserMode = "Manual", params object[] answers ) {
-            Main = new frmMain();
-            if ( status != null ) Register( Field<System.ServiceProcess.ServiceController>( "serviceController" ).ServiceName, status, "Manual" );
-            Register( Field<System.ServiceProcess.ServiceController>( "sqlBrowserController" ).ServiceName, browserStatus, browserMode );
-            return Answer( Main.Show, answers );
+            return Answer( () => {
+                Main = new frmMain();
+                if ( status != null ) Register( Field<System.ServiceProcess.ServiceController>( "serviceController" ).ServiceName, status, "Manual" );
+                Register( Field<System.ServiceProcess.ServiceController>( "sqlBrowserController" ).ServiceName, browserStatus, browserMode );
+                Main.Show();
+            }, answers );
         }
 
         protected void Register( string service, string status, string mode ) {
