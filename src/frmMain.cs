@@ -157,8 +157,19 @@ namespace ServerConfigurator {
                     return;
                 }
             }
-            DataTable dt = ds.Tables[ "Server" ];
             refreshing = true;
+            // The ports are read first, so the save below that adds Timeout keeps them.
+            DataTable dt = ds.Tables[ "Ports" ];
+            lstPorts.Items.Clear();
+            Ports.Clear();
+            // Each Ports row holds one port in column 0. Any saved port turns on the TCP option.
+            foreach ( DataRow row in dt.Rows ) {
+                var port = ( int ) row[ 0 ];
+                Ports.Add( port );
+                lstPorts.Items.Add( port );
+            }
+            if ( Ports.Count > 0 ) chkTCP.Checked = true;
+            dt = ds.Tables[ "Server" ];
             if ( dt.Rows.Count > 0 ) {
                 DataRow row = dt.Rows[ 0 ];
                 SqlServer = ( string ) row[ "SqlServer" ];
@@ -183,16 +194,6 @@ namespace ServerConfigurator {
                 chkEncrypt.Checked = Encrypt;
                 txtTimeout.Text = Timeout.ToString();
             }
-            dt = ds.Tables[ "Ports" ];
-            lstPorts.Items.Clear();
-            Ports.Clear();
-            // Each Ports row holds one port in column 0. Any saved port turns on the TCP option.
-            foreach ( DataRow row in dt.Rows ) {
-                var port = ( int ) row[ 0 ];
-                Ports.Add( port );
-                lstPorts.Items.Add( port );
-            }
-            if ( Ports.Count > 0 ) chkTCP.Checked = true;
             refreshing = false;
         }
 

@@ -1,3 +1,4 @@
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -81,6 +82,27 @@ namespace ServerConfigurator.Tests {
             Answer( Menu( "mnuFileExit" ).PerformClick, DialogResult.No );
             Assert.False( Main.Visible );
             Assert.Contains( "<Ipc>true</Ipc>", File.ReadAllText( SettingsFile ) );
+        }
+
+        [Fact]
+        public void SettingsWrittenBeforeTimeoutExistedAreBroughtUpToDateKeepingPorts() {
+            var settings = new DataSet( "Settings" );
+            DataTable server = settings.Tables.Add( "Server" );
+            server.Columns.Add( "SqlServer", typeof( string ) );
+            server.Columns.Add( "Ipc", typeof( bool ) );
+            server.Columns.Add( "Encrypt", typeof( bool ) );
+            server.Rows.Add( "127.0.0.1", true, false );
+            DataTable ports = settings.Tables.Add( "Ports" );
+            ports.Columns.Add( "Port", typeof( int ) );
+            ports.Rows.Add( 8100 );
+            ports.Rows.Add( 8200 );
+            settings.WriteXml( SettingsFile, XmlWriteMode.WriteSchema );
+
+            Open( "Stopped" );
+            settings = new DataSet();
+            settings.ReadXml( SettingsFile, XmlReadMode.ReadSchema );
+            Assert.Equal( 5, settings.Tables[ "Server" ].Rows[ 0 ][ "Timeout" ] );
+            Assert.Equal( new object[] { 8100, 8200 }, settings.Tables[ "Ports" ].Rows.Cast<DataRow>().Select( row => row[ 0 ] ) );
         }
 
         [Fact]
