@@ -9,4 +9,4 @@ fi
 dotnet build tests/ServerConfigurator.Tests.csproj
 export MONO_IOMAP=all
 xvfb-run -a mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
-    tests/bin/Debug/net48/ServerConfigurator.Tests.dll -parallel none
+    tests/bin/Debug/net48/ServerConfigurator.Tests.dll -parallel none -noshadow

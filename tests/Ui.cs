@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +13,7 @@ namespace ServerConfigurator.Tests {
         protected const string SettingsFile = "/usr/share/SBserver/SBserver.xml";
         protected readonly string Folder = Path.Combine( Path.GetTempPath(), "sc-tests-" + Guid.NewGuid().ToString( "N" ) );
         protected frmMain Main;
+        private Process sqlServer;
 
         protected Ui() {
             Environment.SetEnvironmentVariable( "SERVICES_DIR", Path.Combine( Folder, "services" ) );
@@ -23,6 +25,7 @@ namespace ServerConfigurator.Tests {
 
         public void Dispose() {
             if ( Main != null && !Main.IsDisposed ) Answer( Main.Close, DialogResult.No );
+            if ( sqlServer != null ) sqlServer.Kill();
             Directory.Delete( Folder, true );
         }
 
@@ -35,6 +38,16 @@ namespace ServerConfigurator.Tests {
                 Register( Field<System.ServiceProcess.ServiceController>( "sqlBrowserController" ).ServiceName, browserStatus, browserMode );
                 Main.Show();
             }, answers );
+        }
+
+        // Starts the SQL Server stand-in on a free port with the login sa, password pw; gives the
+        // data source to reach it.
+        protected string StartSqlServer() {
+            var start = new ProcessStartInfo( "mono", "SqlServerStandIn.exe sa pw" ) { UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables[ "SQLSERVER_PORT" ] = "0";
+            start.EnvironmentVariables[ "SQLSERVER_DATA" ] = Path.Combine( Folder, "data" );
+            sqlServer = Process.Start( start );
+            return sqlServer.StandardOutput.ReadLine().Split( ' ' ).Last();
         }
 
         protected void Register( string service, string status, string mode ) {
