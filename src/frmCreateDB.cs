@@ -205,14 +205,12 @@ namespace ServerConfigurator
             {
                 // Set the connection to the ShelterBase database.
                 conn.Open();
-                // Changes the database only while the connection is open; after Close the
-                // connection string still names the default database, so the script below does not
-                // necessarily run inside ShelterBase.
+                // The connection stays open in ShelterBase until the script below has run in it.
                 conn.ChangeDatabase("ShelterBase");
-                conn.Close();
 
                 // Now create tables and stored procedures.
                 CreateTables();
+                conn.Close();
 
                 // Additional cleanup.
                 btnBack.Visible = false;

@@ -206,6 +206,16 @@ namespace ServerConfigurator.Tests {
         }
 
         [Fact]
+        public void CreateDatabaseIsOfferedOnlyWhileServiceRunsAndWarnsWithoutServer() {
+            Open( "Stopped" );
+            Menu( "mnuFile" ).PerformClick();
+            Assert.False( Menu( "mnuFile" ).DropDownItems[ 0 ].Enabled );
+            Find<Button>( "btnStatus" ).PerformClick();
+            Menu( "mnuFile" ).PerformClick();
+            Assert.Equal( new[] { "Select SQL Server" }, Answer( Menu( "mnuFile" ).DropDownItems[ 0 ].PerformClick, DialogResult.OK ) );
+        }
+
+        [Fact]
         public void HelpAboutShowsAboutBox() {
             Open( "Stopped" );
             Assert.Equal( new[] { "About" }, Answer( Menu( "mnuHelpAbout" ).PerformClick, DialogResult.OK ) );

@@ -21,6 +21,8 @@ namespace ServerConfigurator.Tests {
             Environment.SetEnvironmentVariable( "SQL_BROWSER_ADDRESS", "127.0.0.1" );
             Directory.CreateDirectory( Path.Combine( Folder, "services" ) );
             File.Delete( SettingsFile );
+            // The program runs from the folder that holds it and CreateDB.SQL.
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
         }
 
         public void Dispose() {
@@ -43,7 +45,7 @@ namespace ServerConfigurator.Tests {
         // Starts the SQL Server stand-in on a free port with the login sa, password pw; gives the
         // data source to reach it.
         protected string StartSqlServer() {
-            var start = new ProcessStartInfo( "mono", "SqlServerStandIn.exe sa pw" ) { UseShellExecute = false, RedirectStandardOutput = true };
+            var start = new ProcessStartInfo( "mono", "\"" + Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "SqlServerStandIn.exe" ) + "\" sa pw" ) { UseShellExecute = false, RedirectStandardOutput = true };
             start.EnvironmentVariables[ "SQLSERVER_PORT" ] = "0";
             start.EnvironmentVariables[ "SQLSERVER_DATA" ] = Path.Combine( Folder, "data" );
             sqlServer = Process.Start( start );
