@@ -2,7 +2,7 @@
 # Installs what ServerConfigurator needs (Mono, Xvfb), builds it with its stand-ins and runs the tests.
 set -e
 cd "$(dirname "$0")"
-if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null; then
+if ! dpkg -s mono-complete xvfb xauth >/dev/null 2>&1; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth
 fi
