@@ -146,23 +146,20 @@ internal static class Program {
     }
 
     private static string Batch( string sql, string database, MemoryStream reply ) {
-        Match create = Regex.Match( sql, @"^\s*CREATE\s+DATABASE\s+\[?([^\]\s;]+)\]?\s*;?\s*$", RegexOptions.IgnoreCase );
-        Match drop = Regex.Match( sql, @"^\s*DROP\s+DATABASE\s+\[?([^\]\s;]+)\]?\s*;?\s*$", RegexOptions.IgnoreCase );
-        Match use = Regex.Match( sql, @"^\s*use\s+\[?([^\]\s;]+)\]?\s*;?\s*$", RegexOptions.IgnoreCase );
+        Match command = Regex.Match( sql, @"^\s*(CREATE\s+DATABASE|DROP\s+DATABASE|use)\s+\[?([^\]\s;]+)\]?\s*;?\s*$", RegexOptions.IgnoreCase );
+        string verb = command.Groups[ 1 ].Value.ToUpperInvariant(), name = command.Groups[ 2 ].Value;
+        string folder = Path.Combine( dataFolder, name );
         lock ( logLock ) {
-            if ( create.Success ) {
-                string name = create.Groups[ 1 ].Value;
-                if ( Directory.Exists( Path.Combine( dataFolder, name ) ) )
+            if ( verb.StartsWith( "CREATE" ) ) {
+                if ( Directory.Exists( folder ) )
                     return Error( reply, 1801, 16, "Database '" + name + "' already exists. Choose a different database name.", database );
-                Directory.CreateDirectory( Path.Combine( dataFolder, name ) );
-            } else if ( drop.Success ) {
-                string name = drop.Groups[ 1 ].Value;
-                if ( !Directory.Exists( Path.Combine( dataFolder, name ) ) )
+                Directory.CreateDirectory( folder );
+            } else if ( verb.StartsWith( "DROP" ) ) {
+                if ( !Directory.Exists( folder ) )
                     return Error( reply, 3701, 16, "Cannot drop the database '" + name + "', because it does not exist or you do not have permission.", database );
-                Directory.Delete( Path.Combine( dataFolder, name ), true );
-            } else if ( use.Success ) {
-                string name = use.Groups[ 1 ].Value;
-                if ( !Directory.Exists( Path.Combine( dataFolder, name ) ) )
+                Directory.Delete( folder, true );
+            } else if ( verb == "USE" ) {
+                if ( !Directory.Exists( folder ) )
                     return Error( reply, 911, 16, "Database '" + name + "' does not exist. Make sure that the name is entered correctly.", database );
                 EnvChange( reply, 1, name, database );
                 database = name;
