@@ -212,10 +212,13 @@ namespace ServerConfigurator
                 CreateTables();
                 conn.Close();
 
-                // Additional cleanup.
-                btnBack.Visible = false;
-                btnCancel2.Text = "Finish";
-                btnCancel2.Focus();
+                // Additional cleanup, once the script has run (CreateTables disables Create then).
+                if (!btnCreate.Enabled)
+                {
+                    btnBack.Visible = false;
+                    btnCancel2.Text = "Finish";
+                    btnCancel2.Focus();
+                }
             }
             Cursor.Current = Cursors.Default;
         }
@@ -334,9 +337,8 @@ namespace ServerConfigurator
                     "Locate SQL Script?",
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    // ExecutablePath includes the file name, so this is a file path rather than a
-                    // folder.
-                    dlgOpen.InitialDirectory = System.Windows.Forms.Application.ExecutablePath;
+                    // The dialog starts in the program's folder.
+                    dlgOpen.InitialDirectory = System.Windows.Forms.Application.StartupPath;
                     dlgOpen.Title = "Locate SQL Script File";
                     dlgOpen.Filter = "Script File|" + "CreateDB.SQL";
                     if (dlgOpen.ShowDialog() != DialogResult.Cancel)

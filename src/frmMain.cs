@@ -55,8 +55,14 @@ namespace ServerConfigurator {
             }
             // get SQL Browser service startup properties
             System.Management.ManagementObject browser = new System.Management.ManagementObject( new System.Management.ManagementPath( "Win32_Service.Name='SQLBrowser'" ) );
-            if ( browser[ "StartMode" ] != null ) {
-                string sb = browser[ "StartMode" ].ToString();
+            object startMode = null;
+            try {
+                startMode = browser[ "StartMode" ];
+            } catch ( System.Management.ManagementException ) {
+                // SQL Browser is not installed, for example when a remote SQL Server is used.
+            }
+            if ( startMode != null ) {
+                string sb = startMode.ToString();
                 // WMI reports "Auto" while the combo box lists "Automatic", so the name is mapped
                 // before display.
                 if ( sb == "Auto" )
@@ -469,7 +475,10 @@ namespace ServerConfigurator {
                 // "Auto".
                 string newMode = ( cboStartMode.Text == "Automatic" ? "Auto" : cboStartMode.Text );
                 object[] paramList = new object[] { newMode };
-                browser.InvokeMethod( "ChangeStartMode", paramList );
+                // ChangeStartMode reports failure, such as access denied, by a nonzero return code.
+                object result = browser.InvokeMethod( "ChangeStartMode", paramList );
+                if ( ( uint ) result != 0 )
+                    throw new System.Management.ManagementException( "ChangeStartMode returned " + result + "." );
                 // A disabled SQL Browser cannot be started, so the on/off options follow the new
                 // mode.
                 var browsable = ( newMode != "Disabled" );
@@ -482,10 +491,14 @@ namespace ServerConfigurator {
         }
 
         private void BrowserStatus_Changed( object sender, EventArgs e ) {
-            if ( optBrowserOn.Checked ) {
-                sqlBrowserController.Start();
-            } else {
-                sqlBrowserController.Stop();
+            try {
+                if ( optBrowserOn.Checked ) {
+                    sqlBrowserController.Start();
+                } else {
+                    sqlBrowserController.Stop();
+                }
+            } catch ( Exception ex ) {
+                MessageBox.Show( "Error starting/stopping SQL Browser." + Environment.NewLine + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error );
             }
         }
 
@@ -541,6 +554,8 @@ namespace ServerConfigurator {
             private static extern int RegOpenKeyEx( UIntPtr hKey, string subKey, uint options, int sam, out IntPtr phkResult );
             [DllImport( "advapi32.dll", SetLastError = true )]
             private static extern int RegQueryValueEx( IntPtr hKey, string lpValueName, int lpReserved, out uint lpType, IntPtr lpData, ref uint lpcbData );
+            [DllImport( "advapi32.dll" )]
+            private static extern int RegCloseKey( IntPtr hKey );
 
             private static int GetRegistryHiveKey( RegistryHive registryHive ) {
                 // Wow64 selects the 64-bit registry view. Any other value, including Wow6432,
@@ -605,6 +620,7 @@ namespace ServerConfigurator {
 
                         index++;
                     }
+                    RegCloseKey( windowsKey );
                 }
 
                 return valueData;

@@ -175,6 +175,9 @@ namespace ServerConfigurator.Tests {
             Assert.Equal( "Running", Service( "sqlBrowserController" )[ 0 ] );
             Find<RadioButton>( "optBrowserOff" ).PerformClick();
             Assert.Equal( "Stopped", Service( "sqlBrowserController" )[ 0 ] );
+            // Started elsewhere while the window shows Off: starting it again fails with a message.
+            Register( Field<System.ServiceProcess.ServiceController>( "sqlBrowserController" ).ServiceName, "Running", "Auto" );
+            Assert.Equal( new[] { "Error" }, Answer( Find<RadioButton>( "optBrowserOn" ).PerformClick, DialogResult.OK ) );
 
             startMode.SelectedItem = "Manual";
             startMode.SelectedItem = "Automatic";

@@ -12,6 +12,12 @@ namespace System.Management {
         public string Path { get; set; }
     }
 
+    // Thrown, as on Windows, when the object that a path names does not exist.
+    public class ManagementException : SystemException {
+        public ManagementException( string message ) : base( message ) {
+        }
+    }
+
     public class ManagementObject {
         private readonly string serviceName;
 
@@ -20,20 +26,26 @@ namespace System.Management {
             serviceName = Regex.Match( path.Path, @"^Win32_Service\.Name='([^']*)'$" ).Groups[ 1 ].Value;
         }
 
-        // Gives null for a service that is not installed.
+        // Throws ManagementException for a service that is not installed.
         public object this[ string propertyName ] {
             get {
-                string[] record = ServiceStore.Read( serviceName );
-                return record != null && propertyName == "StartMode" ? record[ 1 ] : null;
+                return propertyName == "StartMode" ? Record()[ 1 ] : null;
             }
         }
 
         public object InvokeMethod( string methodName, object[] args ) {
-            string[] record = ServiceStore.Read( serviceName );
-            if ( methodName != "ChangeStartMode" || record == null )
-                throw new InvalidOperationException( "Not found" );
+            string[] record = Record();
+            if ( methodName != "ChangeStartMode" )
+                throw new ManagementException( "Invalid method" );
             ServiceStore.Write( serviceName, record[ 0 ], ( string ) args[ 0 ] );
             return 0u;
+        }
+
+        private string[] Record() {
+            string[] record = ServiceStore.Read( serviceName );
+            if ( record == null )
+                throw new ManagementException( "Not found" );
+            return record;
         }
     }
 }

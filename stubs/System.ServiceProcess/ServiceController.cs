@@ -29,17 +29,25 @@ namespace System.ServiceProcess {
         public void Refresh() {
         }
 
+        // Starting a running service or stopping a stopped one throws, as on Windows.
         public void Start() {
-            ServiceStore.Write( ServiceName, ServiceControllerStatus.Running.ToString(), Record()[ 1 ] );
+            Change( ServiceControllerStatus.Running, "start" );
         }
 
         public void Stop() {
-            ServiceStore.Write( ServiceName, ServiceControllerStatus.Stopped.ToString(), Record()[ 1 ] );
+            Change( ServiceControllerStatus.Stopped, "stop" );
         }
 
         public void WaitForStatus( ServiceControllerStatus desiredStatus ) {
             while ( Status != desiredStatus )
                 Thread.Sleep( 250 );
+        }
+
+        private void Change( ServiceControllerStatus status, string verb ) {
+            string[] record = Record();
+            if ( record[ 0 ] == status.ToString() )
+                throw new InvalidOperationException( "Cannot " + verb + " service " + ServiceName + " on computer '.': it is already " + record[ 0 ] + "." );
+            ServiceStore.Write( ServiceName, status.ToString(), record[ 1 ] );
         }
 
         private string[] Record() {

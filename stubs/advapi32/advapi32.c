@@ -1,4 +1,4 @@
-/* Stand-in for the two Windows registry calls in advapi32.dll that ServerConfigurator makes.
+/* Stand-in for the three Windows registry calls in advapi32.dll that ServerConfigurator makes.
    HKEY_LOCAL_MACHINE is the folder tree named by REGISTRY_DIR: a key is a folder, a value is a
    file holding the value's raw bytes. Mono maps advapi32.dll to this library (App.config). */
 #include <stdint.h>
@@ -69,4 +69,11 @@ int RegQueryValueEx(const char *hKey, const char *lpValueName, int lpReserved, u
     *lpcbData = (uint32_t) size;
     fclose(f);
     return result;
+}
+
+/* Frees the handle that RegOpenKeyEx gave back. */
+int RegCloseKey(char *hKey)
+{
+    free(hKey);
+    return ERROR_SUCCESS;
 }
