@@ -12,7 +12,8 @@ namespace System.Management {
         public string Path { get; set; }
     }
 
-    // Thrown, as on Windows, when the object that a path names does not exist.
+    // WMI's error: thrown, as on Windows, when the object that a path names does not exist or a
+    // method call fails.
     public class ManagementException : SystemException {
         public ManagementException( string message ) : base( message ) {
         }
