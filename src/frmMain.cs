@@ -282,15 +282,15 @@ namespace ServerConfigurator {
         private static List<string> GetLocalSqlServerInstanceNames() {
             // Look in the registry to find the individual instances installed on 'this' machine
             var registryValueDataReader = new RegistryValueDataReader();
-            var instances32 = registryValueDataReader.ReadRegistryValueData( RegistryHive.Wow64, Registry.LocalMachine, @"SOFTWARE\Microsoft\Microsoft SQL Server",
+            var instances64 = registryValueDataReader.ReadRegistryValueData( RegistryHive.Wow64, Registry.LocalMachine, @"SOFTWARE\Microsoft\Microsoft SQL Server",
                                                                              "InstalledInstances" );
-            var instances64 = registryValueDataReader.ReadRegistryValueData( RegistryHive.Wow6432, Registry.LocalMachine, @"SOFTWARE\Microsoft\Microsoft SQL Server",
+            var instances32 = registryValueDataReader.ReadRegistryValueData( RegistryHive.Wow6432, Registry.LocalMachine, @"SOFTWARE\Microsoft\Microsoft SQL Server",
                                                                              "InstalledInstances" );
             // combine the list of instances from 32 and 64 bit registry hives into one list
-            var instancesList = new List<string>( instances32 );
+            var instancesList = new List<string>( instances64 );
             // Union removes names found in both registry views, so an instance is listed only
             // once.
-            instancesList = instancesList.Union( instances64 ).ToList();
+            instancesList = instancesList.Union( instances32 ).ToList();
 
             // qualify the instances with the 'this' local machine name 
             string machineName = Environment.MachineName + @"\";
