@@ -50,7 +50,7 @@ namespace ServerConfigurator {
                 else
                     optBrowserOff.Checked = true;
                 optBrowserOn.CheckedChanged += BrowserStatus_Changed;
-            } catch ( InvalidOperationException ioe ) {
+            } catch ( InvalidOperationException ) {
                 browsable = false;
             }
             // get SQL Browser service startup properties
@@ -120,7 +120,7 @@ namespace ServerConfigurator {
                 // does not exist. Close is called from within this method, so the lines below
                 // still run afterwards.
                 running = ( serviceController.Status == ServiceControllerStatus.Running );
-            } catch ( InvalidOperationException ioex ) {
+            } catch ( InvalidOperationException ) {
                 MessageBox.Show( "ShelterBase Server is not installed.  Run installation before configuring.", "Service Not Installed", MessageBoxButtons.OK, MessageBoxIcon.Error );
                 Close();
             } catch ( Exception ex ) {
@@ -359,8 +359,8 @@ namespace ServerConfigurator {
         private void btnAddPort_Click( object sender, EventArgs e ) {
             var port = ( int ) txtPort.Value;
             if ( !Ports.Contains( port ) ) {
-                lstPorts.Items.Add( ( int ) txtPort.Value );
-                Ports.Add( ( int ) txtPort.Value );
+                lstPorts.Items.Add( port );
+                Ports.Add( port );
                 btnApply.Enabled = true;
             }
             btnAddPort.Enabled = false;
