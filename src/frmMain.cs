@@ -62,14 +62,14 @@ namespace ServerConfigurator {
                 // SQL Browser is not installed, for example when a remote SQL Server is used.
             }
             if ( startMode != null ) {
-                string sb = startMode.ToString();
+                string mode = startMode.ToString();
                 // WMI reports "Auto" while the combo box lists "Automatic", so the name is mapped
                 // before display.
-                if ( sb == "Auto" )
+                if ( mode == "Auto" )
                     cboStartMode.Text = "Automatic";
                 else
-                    cboStartMode.Text = sb;
-                browsable = ( sb != "Disabled" );
+                    cboStartMode.Text = mode;
+                browsable = ( mode != "Disabled" );
             } else {
                 browsable = false;
                 cboStartMode.Enabled = false;
